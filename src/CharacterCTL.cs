@@ -326,7 +326,7 @@ public class CharacterCTL : MonoBehaviour
         _floatSpring.Add(_stringToVector3(node["ArmR2Z"].Value).z);
         _floatSpring.Add(_stringToVector3(node["LegLZ"].Value).z);
         _floatSpring.Add(_stringToVector3(node["LegL2Z"].Value).z);
-        _floatSpring.Add(_stringToVector3(node["FootL"].Value).z);
+        _floatSpring.Add(_stringToVector3(node["FootLZ"].Value).z);
         _floatSpring.Add(_stringToVector3(node["LegRZ"].Value).z);
         _floatSpring.Add(_stringToVector3(node["LegR2Z"].Value).z);
         _floatSpring.Add(_stringToVector3(node["FootRZ"].Value).z);

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AllObj : MonoBehaviour
+{
+    public GamePlayCTL _gamePlay;
+}

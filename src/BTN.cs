@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BTN : MonoBehaviour
+{
+    public UILabel _lblName;
+}
