@@ -1,6 +1,5 @@
 // Stand-in for the NGUI user-interface library: a label that holds its text, and the tween base
 // class. Nothing is drawn.
-using System;
 using UnityEngine;
 
 namespace UnityEngine.UI
@@ -21,7 +20,9 @@ public abstract class UITweener : MonoBehaviour
     void Update()
     {
         if (tweenFactor >= 1) return;
-        tweenFactor = Math.Min(1, tweenFactor + Time.deltaTime / duration);
+        tweenFactor += Time.deltaTime / duration;
+        // Float steps can fall a hair short of the end.
+        if (tweenFactor > 0.9999f) tweenFactor = 1;
         OnUpdate(tweenFactor, tweenFactor >= 1);
     }
 

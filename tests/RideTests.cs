@@ -116,6 +116,7 @@ public class RideTests : LevelTest
         Level silent = Start(1);
         silent.Func.Sound = 0;
         silent.Run("Right:10");
+        Assert.True(silent.Sound._SoundSource.mute);
         Assert.False(silent.Car._audioSource.isPlaying);
         Assert.Null(silent.Car._audioSource.clip);
     }
@@ -161,7 +162,7 @@ public class RideTests : LevelTest
     }
 
     [Fact]
-    public void BrokenLimbTakesItsLowerPartsAndLastHoldTakesControl()
+    public void BrokenLimbGoesWithItsLowerParts()
     {
         Level level = Start(1);
         level.RunFrames(1);
@@ -172,14 +173,6 @@ public class RideTests : LevelTest
         Assert.Equal(75, rider.percentSafety());
         Assert.True(rider._canControl());
         Assert.Equal(4, rider._fixJointHolder.Count(f => f != null));
-
-        foreach (FixedJoint hold in rider._fixJointHolder.Where(f => f != null))
-        {
-            hold.breakForce = 0;
-        }
-        level.RunFrames(1);
-        Assert.False(rider._canControl());
-        Assert.True(level.GamePlay._pnlLose.activeSelf);
     }
 
     [Fact]

@@ -1,29 +1,21 @@
-using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class TimerTests
+public class TimerTests : LevelTest
 {
     [Fact]
     public void ScheduleRunsTheTaskOnlyAfterTheDelay()
     {
-        GameObject host = new GameObject("Timer");
-        Func func = host.AddComponent<Func>();
+        Func func = Make("Timer").AddComponent<Func>();
         int runs = 0;
 
         Timer.Schedule(func, 0.1f, () => runs++);
-        for (int i = 0; i < 4; i++)
-        {
-            Engine.RunFrame();
-        }
+        Frames(4);
         Assert.Equal(0, runs);
-        Engine.RunFrame();
+        Frames(1);
         Assert.Equal(1, runs);
-        Engine.RunFrame();
+        Frames(1);
         Assert.Equal(1, runs);
-
-        Object.Destroy(host);
-        Engine.RunFrame();
     }
 }
