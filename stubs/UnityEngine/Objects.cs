@@ -102,7 +102,7 @@ namespace UnityEngine
         {
             foreach (Component c in components)
             {
-                if (c is T t && !c.destroyed) return t;
+                if (c is T t) return t;
             }
             return default;
         }
@@ -130,7 +130,7 @@ namespace UnityEngine
         public Vector3 localEulerAngles;
         public Vector3 localScale = new Vector3(1, 1, 1);
 
-        public Transform parent { get => _parent; set => SetParent(value); }
+        public Transform parent => _parent;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
