@@ -31,14 +31,14 @@ public class BG : MonoBehaviour {
         }
         else
         {
-            // Once the position leaves the band, this branch never runs again, so following stops.
+            // The new y is clamped to the band, so the position never leaves it and following goes on.
             if(transform.localPosition.y<= _maxY)
             {
                 if (transform.localPosition.y >= minY)
                 {
                     Vector3 _tam = _target.position + _offset;
                     // A Lerp factor of 10 is clamped to 1, so the y jumps straight to the target.
-                    transform.localPosition = new Vector3(transform.localPosition.x, Mathf.Lerp(transform.localPosition.y, _tam.y * 50, _smoothCam));
+                    transform.localPosition = new Vector3(transform.localPosition.x, Mathf.Clamp(Mathf.Lerp(transform.localPosition.y, _tam.y * 50, _smoothCam), minY, _maxY));
                 }
             }
                 

@@ -51,10 +51,11 @@ public class Ball : MonoBehaviour {
             {
                 // Setting both break limits to zero makes the joint snap on the next physics step,
                 // so the limb falls off.
-                if (other.gameObject.GetComponent<HingeJoint>() == null)
-                    return;
-                other.gameObject.GetComponent<HingeJoint>().breakTorque = 0.0f;
-                other.gameObject.GetComponent<HingeJoint>().breakForce = 0.0f;
+                if (other.gameObject.GetComponent<HingeJoint>() != null)
+                {
+                    other.gameObject.GetComponent<HingeJoint>().breakTorque = 0.0f;
+                    other.gameObject.GetComponent<HingeJoint>().breakForce = 0.0f;
+                }
             }
             if (_useBoom)
                 Kaboom();

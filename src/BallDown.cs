@@ -68,10 +68,8 @@ public class BallDown : MonoBehaviour {
                     _ball[i]._enableKinematic();
             }
         }
-        // An empty next lane skips its wait, and time stays zero for every lane after it.
-        if (Lan2.Length == 0)
-            time = 0;
-        yield return new WaitForSeconds(time);
+        // An empty next lane skips its wait; the lanes after it still wait.
+        yield return new WaitForSeconds(Lan2.Length == 0 ? 0 : time);
         for (int i = 0; i < _ball.Length; i++)
         {
             for (int j = 0; j < Lan2.Length; j++)
@@ -80,9 +78,7 @@ public class BallDown : MonoBehaviour {
                     _ball[i]._enableKinematic();
             }
         }
-        if (Lan3.Length == 0)
-            time = 0;
-        yield return new WaitForSeconds(time);
+        yield return new WaitForSeconds(Lan3.Length == 0 ? 0 : time);
         for (int i = 0; i < _ball.Length; i++)
         {
             for (int j = 0; j < Lan3.Length; j++)
@@ -91,9 +87,7 @@ public class BallDown : MonoBehaviour {
                     _ball[i]._enableKinematic();
             }
         }
-        if (Lan4.Length == 0)
-            time = 0;
-        yield return new WaitForSeconds(time);
+        yield return new WaitForSeconds(Lan4.Length == 0 ? 0 : time);
         for (int i = 0; i < _ball.Length; i++)
         {
             for (int j = 0; j < Lan4.Length; j++)
@@ -102,9 +96,7 @@ public class BallDown : MonoBehaviour {
                     _ball[i]._enableKinematic();
             }
         }
-        if (Lan5.Length == 0)
-            time = 0;
-        yield return new WaitForSeconds(time);
+        yield return new WaitForSeconds(Lan5.Length == 0 ? 0 : time);
         for (int i = 0; i < _ball.Length; i++)
         {
             for (int j = 0; j < Lan5.Length; j++)
@@ -113,9 +105,7 @@ public class BallDown : MonoBehaviour {
                     _ball[i]._enableKinematic();
             }
         }
-        if (Lan6.Length == 0)
-            time = 0;
-        yield return new WaitForSeconds(time);
+        yield return new WaitForSeconds(Lan6.Length == 0 ? 0 : time);
         for (int i = 0; i < _ball.Length; i++)
         {
             for (int j = 0; j < Lan6.Length; j++)

@@ -139,7 +139,7 @@ public class CarCTL : MonoBehaviour
             }
         }
         // Needs _audioClips to have at least three entries for push-up or drone cars.
-        if (_usePushUp || _isDrone)
+        if ((_usePushUp || _isDrone) && _audioSource.clip != _audioClips[2])
         {
             _audioSource.clip = _audioClips[2];
             _audioSource.Play();
@@ -166,7 +166,7 @@ public class CarCTL : MonoBehaviour
                 }
             }
         }
-        if (_usePushUp || _isDrone)
+        if ((_usePushUp || _isDrone) && _audioSource.clip == _audioClips[2])
         {
             _audioSource.Stop();
 

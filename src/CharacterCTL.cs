@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using SimpleJSON;
 
@@ -349,12 +350,12 @@ public class CharacterCTL : MonoBehaviour
     }
 
     /// <summary>
-    /// Expects "x:y:z", e.g. "0:1.5:-90" gives (0, 1.5, -90). float.Parse uses the current
-    /// culture's decimal separator.
+    /// Expects "x:y:z", e.g. "0:1.5:-90" gives (0, 1.5, -90), with a dot as the decimal separator
+    /// whatever the device's culture.
     /// </summary>
     private Vector3 _stringToVector3(string s)
     {
-        return new Vector3(float.Parse(s.Split(':')[0]), float.Parse(s.Split(':')[1]), float.Parse(s.Split(':')[2]));
+        return new Vector3(float.Parse(s.Split(':')[0], CultureInfo.InvariantCulture), float.Parse(s.Split(':')[1], CultureInfo.InvariantCulture), float.Parse(s.Split(':')[2], CultureInfo.InvariantCulture));
     }
 
     /// <summary>

@@ -133,7 +133,10 @@ public class TrapMoveLoop : MonoBehaviour {
 				// Mute is re-read on every hit so it follows the car's current setting.
 				_audioSource.mute = CarCTL._instance._audioSource.mute;
 				if (!_audioSource.isPlaying)
+				{
 					_audioSource.Play();
+					StartCoroutine(_Soundoff());
+				}
 			}
 		}
 

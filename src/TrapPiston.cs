@@ -55,7 +55,7 @@ public class TrapPiston : MonoBehaviour {
 		
 		
 		// y is 1 to grow, -1 to shrink, 0 to hold.
-		transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y + y * _speed * Time.deltaTime);
+		transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y + y * _speed * Time.deltaTime, transform.localScale.z);
 	}
 
 	IEnumerator _delay(int x, float time)

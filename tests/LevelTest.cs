@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>Builds levels as the example program does, and takes down all a test made after it.</summary>
 public abstract class LevelTest : IDisposable
 {
     readonly List<GameObject> made = new List<GameObject>();
+    readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
     protected Level Start(int vehicle, int background = 0)
     {
@@ -36,5 +38,6 @@ public abstract class LevelTest : IDisposable
             UnityEngine.Object.Destroy(gb);
         }
         Engine.RunFrame();
+        CultureInfo.CurrentCulture = culture;
     }
 }

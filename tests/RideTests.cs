@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,6 +8,7 @@ public class RideTests : LevelTest
     [Fact]
     public void RiderIsPosedFromTheChosenVehicleAndStrappedToItsCar()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Level level = Start(2);
         level.RunFrames(1);
         CharacterCTL rider = level.Rider;
@@ -95,6 +97,10 @@ public class RideTests : LevelTest
         Assert.All(car.effect, e => Assert.False(e.isPlaying || e.transform.parent.gameObject.activeSelf));
         Assert.False(car._audioSource.isPlaying);
         Assert.Null(car._audioSource.clip);
+
+        level.Run("Right:3");
+        Assert.True(car._audioSource.isPlaying);
+        Assert.Equal("Drive", car._audioSource.clip.name);
     }
 
     [Fact]
@@ -184,6 +190,12 @@ public class RideTests : LevelTest
         Assert.True(body.position.y > 0);
         Assert.Equal(50 * body.position.y, level.Background.transform.localPosition.y, 3);
         Assert.Equal(new[] { false, true }, level.Background._BG.Select(b => b.activeSelf));
+        body.position = new Vector3(0, 2, 0);
+        level.RunFrames(1);
+        Assert.Equal(50, level.Background.transform.localPosition.y);
+        body.position = new Vector3(0, 0.5f, 0);
+        level.RunFrames(1);
+        Assert.Equal(50 * body.position.y, level.Background.transform.localPosition.y, 3);
 
         Level none = Start(1, -1);
         none.RunFrames(2);

@@ -186,6 +186,7 @@ public class TrapTests : LevelTest
         int bottom = scale.FindIndex(y => y <= piston.Min);
         Assert.Equal(scale[bottom], scale[bottom + 5]);
         Assert.True(scale[bottom + 8] > scale[bottom] + 0.1f);
+        Assert.Equal(1, piston.transform.localScale.z);
     }
 
     static List<T> Track<T>(int frames, System.Func<T> value)
