@@ -531,9 +531,9 @@ public class CarCTL : MonoBehaviour
         Func._instance._SetSAllVehicle(NUMCAR, S);
         // NUMCAR - 1 indexes the reward table, so vehicle numbers start at 1. The flag stops a
         // second reward.
-        if (S >= 100000 && Func._instance._GetS11(NUMCAR) == false)
+        if (S >= 100000 && Func._instance._GetVehicleRewardPaid(NUMCAR) == false)
         {
-            Func._instance._SetS11(NUMCAR, 1);
+            Func._instance._SetVehicleRewardPaid(NUMCAR, 1);
             AchivementShowCTL._instance._showPopUp(GamePlayCTL._instance._pnlSelect.transform.parent, 7, GameLanguage.gameTexts.getText("Driver") + GameLanguage.gameTexts.getText("With") + "1000 KM" + GameLanguage.gameTexts.getText("V" + NUMCAR), (int)AchiveMent._CoinGetAfterDriverVehicle[NUMCAR - 1]);
             Func._instance.Coin += (int)AchiveMent._CoinGetAfterDriverVehicle[NUMCAR - 1];
             GamePlayCTL._instance._txtCoin.text = Func._instance.Coin.ToString();
@@ -542,9 +542,9 @@ public class CarCTL : MonoBehaviour
         // Each threshold pays once, checked against the global total across all vehicles.
         for (int i = 0; i < AchiveMent._mustDriver.Length; i++)
         {
-            if (Func._instance.S >= AchiveMent._mustDriver[i] && Func._instance._GetS1(i) == false)
+            if (Func._instance.S >= AchiveMent._mustDriver[i] && Func._instance._GetDriverRewardPaid(i) == false)
             {
-                Func._instance._SetS1(i, 1);
+                Func._instance._SetDriverRewardPaid(i, 1);
                 AchivementShowCTL._instance._showPopUp(GamePlayCTL._instance._pnlSelect.transform.parent, i, GameLanguage.gameTexts.getText("Driver" + (i + 1).ToString()), (int)AchiveMent._CoinGetAfterDriver[i]);
                 Func._instance.Coin += (int)AchiveMent._CoinGetAfterDriver[i];
                 GamePlayCTL._instance._txtCoin.text = Func._instance.Coin.ToString();

@@ -338,9 +338,9 @@ public class CharacterCTL : MonoBehaviour
     /// </summary>
     private JSONNode _getNode()
     {
-        for (int i = 0; i < Func._instance.abc.Count; i++)
+        for (int i = 0; i < Func._instance.CharacterPoses.Count; i++)
         {
-            JSONNode js = Func._instance.abc[i];
+            JSONNode js = Func._instance.CharacterPoses[i];
             if (js["Vehicle"].AsInt == Func._instance.CarSelect)
             {
                 return js;

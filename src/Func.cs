@@ -19,7 +19,7 @@ public class Func : MonoBehaviour
     public bool IsHill;
     public float S;
     public int Coin;
-    public List<JSONNode> abc = new List<JSONNode>();
+    public List<JSONNode> CharacterPoses = new List<JSONNode>();
     private Dictionary<string, float> _saved = new Dictionary<string, float>();
 
     void Awake()
@@ -28,7 +28,7 @@ public class Func : MonoBehaviour
         JSONNode poses = JSON.Parse(Resources.Load<TextAsset>("CharacterPose").text);
         for (int i = 0; i < poses.Count; i++)
         {
-            abc.Add(poses[i]);
+            CharacterPoses.Add(poses[i]);
         }
     }
 
@@ -42,12 +42,12 @@ public class Func : MonoBehaviour
     public void _SetSAllVehicle(int n, float s) { _saved["SVehicle" + n] = s; }
 
     /// <summary>Driver reward i paid.</summary>
-    public bool _GetS1(int i) { return _get("S1_" + i) == 1; }
-    public void _SetS1(int i, int paid) { _saved["S1_" + i] = paid; }
+    public bool _GetDriverRewardPaid(int i) { return _get("S1_" + i) == 1; }
+    public void _SetDriverRewardPaid(int i, int paid) { _saved["S1_" + i] = paid; }
 
     /// <summary>Vehicle n's 1000 KM reward paid.</summary>
-    public bool _GetS11(int n) { return _get("S11_" + n) == 1; }
-    public void _SetS11(int n, int paid) { _saved["S11_" + n] = paid; }
+    public bool _GetVehicleRewardPaid(int n) { return _get("S11_" + n) == 1; }
+    public void _SetVehicleRewardPaid(int n, int paid) { _saved["S11_" + n] = paid; }
 
     /// <summary>
     /// Adds dir to the body as a force on n frames in a row; stops once the body is gone.
