@@ -11,7 +11,7 @@ using SimpleJSON;
 /// </summary>
 public class Level
 {
-    /// <summary>The rider's parts in the order CharacterCTL._GetTT reads them.</summary>
+    /// <summary>The rider's parts in the order CharacterCTL._applyPose reads them.</summary>
     public static readonly string[] PartNames = { "Spine1", "Spine2", "Head", "ArmL1", "ArmL2", "ArmR1", "ArmR2", "LegL", "LegL2", "FootL", "LegR", "LegR2", "FootR" };
     static readonly int[] HangsFrom = { -1, 0, 1, 1, 3, 1, 5, 0, 7, 8, 0, 10, 11 };
 

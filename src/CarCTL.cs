@@ -461,7 +461,7 @@ public class CarCTL : MonoBehaviour
     /// Sets every car body and wheel body to the given kinematic state. Every wheel entry must have
     /// a hinge with a Rigidbody.
     /// </summary>
-    public void _kinematicFalse(bool _is)
+    public void _setKinematic(bool _is)
     {
         for (int i = 0; i < _car.Length; i++)
         {

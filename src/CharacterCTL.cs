@@ -160,12 +160,12 @@ public class CharacterCTL : MonoBehaviour
     /// relative pose it was created in. false keeps the car and makes the hinges effectively
     /// unbreakable.
     /// </summary>
-    public void _settingHuman(bool BOOL)
+    public void _settingHuman(bool withCar)
     {
-        // _GetTT appends 12 values on every call. Repeated calls grow the list, but only the first
-        // 12 are read.
-        _GetTT(_getNode());
-        if (BOOL)
+        // _applyPose appends 12 values on every call. Repeated calls grow the list, but only the
+        // first 12 are read.
+        _applyPose(_getNode());
+        if (withCar)
         {
             for (int i = 0; i < _hingePart.Count; i++)
             {
@@ -280,19 +280,19 @@ public class CharacterCTL : MonoBehaviour
                 }
             }
         }
-        _isKinematic(_useKinematic, _car);
+        _setKinematic(_useKinematic, _car);
     }
 
     /// <summary>
     /// Every human part must still exist, as at setup.
     /// </summary>
-    private void _isKinematic(bool _is, CarCTL _car)
+    private void _setKinematic(bool _is, CarCTL _car)
     {
         for (int i = 0; i < this._humanPart.Count; i++)
         {
             this._humanPart[i].GetComponent<Rigidbody>().isKinematic = _is;
         }
-        _car._kinematicFalse(_is);
+        _car._setKinematic(_is);
     }
 
     private bool _checkFixjoint(GameObject gb)
@@ -300,7 +300,7 @@ public class CharacterCTL : MonoBehaviour
         return gb.GetComponent<FixedJoint>() != null;
     }
 
-    private void _GetTT(JSONNode node)
+    private void _applyPose(JSONNode node)
     {
         _posiHuman = _stringToVector3(node["PosiCharacter"].Value);
         _posiCar = _stringToVector3(node["PosiCar"].Value);
@@ -363,15 +363,14 @@ public class CharacterCTL : MonoBehaviour
     /// </summary>
     public float percentSafety()
     {
-        float a = 0;
-        float b = 0;
+        float attached = 0;
         for (int i = 0; i < _hingePart.Count; i++)
         {
             if (_hingePart[i] != null)
             {
-                a++;
+                attached++;
             }
         }
-        return b + 100 * a / _hingePart.Count;
+        return 100 * attached / _hingePart.Count;
     }
 }
