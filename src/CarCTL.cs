@@ -230,10 +230,10 @@ public class CarCTL : MonoBehaviour
 
     public void _move(float h)
     {
-        // temp keeps the raw input. The motor and air push use h after speed-up and drone scaling;
-        // the hill and base pushes use temp. With input 1, _speedup 3 and _speed 30, the motor
+        // input keeps h as given. The motor and air push use h after speed-up and drone scaling;
+        // the hill and base pushes use input. With input 1, _speedup 3 and _speed 30, the motor
         // gets 3, the air push 90 and the base push 2.
-        float temp = h;
+        float input = h;
 
         // Speed-up replaces the input instead of scaling it, so the car drives forward even with
         // no direction pressed.
@@ -248,13 +248,13 @@ public class CarCTL : MonoBehaviour
         _motorAct(h);
         if (!Func._instance.IsHill)
         {
-            _pushBody(temp * _speedHill);
+            _pushBody(input * _speedHill);
         }
         if (!Func._instance.IsGround)
         {
             _pushBody(h * _speed);
         }
-        _pushBody(temp * _speed / 15);
+        _pushBody(input * _speed / 15);
         if (h == 0)
         {
             // _soundAction is only set after the first move with sound on, so no idle clip plays
@@ -387,20 +387,20 @@ public class CarCTL : MonoBehaviour
         isActionActive = action;
     }
 
-    public void _moveLR(bool bus)
+    public void _moveLR(bool left)
     {
         // true means left, false means right.
-        _right = !bus;
-        _left = bus;
+        _right = !left;
+        _left = left;
     }
 
     /// <summary>
     /// false clears both directions. true sets both, and _moveCTL then reads that as right.
     /// </summary>
-    public void _stopMv(bool cu)
+    public void _stopMv(bool pressed)
     {
-        _left = cu;
-        _right = cu;
+        _left = pressed;
+        _right = pressed;
     }
 
     void _Action()
