@@ -36,9 +36,9 @@ public class BG : MonoBehaviour {
             {
                 if (transform.localPosition.y >= minY)
                 {
-                    Vector3 _tam = _target.position + _offset;
+                    Vector3 _targetPosition = _target.position + _offset;
                     // A Lerp factor of 10 is clamped to 1, so the y jumps straight to the target.
-                    transform.localPosition = new Vector3(transform.localPosition.x, Mathf.Clamp(Mathf.Lerp(transform.localPosition.y, _tam.y * 50, _smoothCam), minY, _maxY));
+                    transform.localPosition = new Vector3(transform.localPosition.x, Mathf.Clamp(Mathf.Lerp(transform.localPosition.y, _targetPosition.y * 50, _smoothCam), minY, _maxY));
                 }
             }
                 

@@ -65,7 +65,7 @@ public class Ball : MonoBehaviour {
     {
         if (_pati == null)
             return;
-        GameObject _splash = Instantiate(_pati, this.transform.position, Quaternion.identity) as GameObject;
+        GameObject _splash = Instantiate(_pati, this.transform.position, Quaternion.identity);
         // Parenting the effect to the ball means it is destroyed together with the ball 0.2
         // seconds later.
         _splash.transform.SetParent(transform);

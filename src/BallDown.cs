@@ -8,7 +8,7 @@ public class BallDown : MonoBehaviour {
     public GameObject _hideOBj;
     public GameObject _acTiveObj;
     public Ball[] _ball;
-    Coroutine c;
+    Coroutine _drop;
     public int[] Lan1= { 1, 2, 3, 4 };
     public int[] Lan2 = { 5, 6, 7, 8 };
     public int[] Lan3 = { 9, 10, 11, 12 };
@@ -38,14 +38,14 @@ public class BallDown : MonoBehaviour {
         {
             // The timed lane drop runs only once and only when not looping; any later entry, or
             // every entry in loop mode, starts the one-by-one drop instead.
-            if (c == null&&!_useLoop)
+            if (_drop == null&&!_useLoop)
             {
-                c = StartCoroutine(_down(TimeSpeed));
+                _drop = StartCoroutine(_down(TimeSpeed));
                 StartCoroutine(_disappear(TimeDisappear));
             }
             else
             {
-                c=StartCoroutine(_downSpike(TimeSpeed));
+                _drop=StartCoroutine(_downSpike(TimeSpeed));
             }
         }
         else if(other.gameObject.tag=="Gai")

@@ -21,13 +21,13 @@ public class CarDmg : MonoBehaviour
         {
             // The cast drops z. Above 2.5 on either axis plays the hard hit, and between 1.7 and
             // 2.5 the soft one. Exactly 2.5 plays nothing.
-            Vector2 force = _other.relativeVelocity;
-            if (Mathf.Abs(force.x) > 2.5 || Mathf.Abs(force.y) > 2.5)
+            Vector2 velocity = _other.relativeVelocity;
+            if (Mathf.Abs(velocity.x) > 2.5 || Mathf.Abs(velocity.y) > 2.5)
             {
                 SoundCTL._instance._CarHit();
             }
-            else if (Mathf.Abs(force.x) < 2.5 && Mathf.Abs(force.x) > 1.7 ||
-                Mathf.Abs(force.y) < 2.5 && Mathf.Abs(force.y) > 1.7)
+            else if (Mathf.Abs(velocity.x) < 2.5 && Mathf.Abs(velocity.x) > 1.7 ||
+                Mathf.Abs(velocity.y) < 2.5 && Mathf.Abs(velocity.y) > 1.7)
             {
                 SoundCTL._instance._CarHitLow();
             }

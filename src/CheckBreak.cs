@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class CheckBreak : MonoBehaviour
 {
-    GameObject gb;
+    GameObject _effect;
     public bool _isRemove;
     public GameObject[] _Allchild;
     private CharacterCTL _char;
@@ -32,11 +32,11 @@ public class CheckBreak : MonoBehaviour
             {
                 // The first child is taken as a particle effect. It is moved out, played and
                 // destroyed after 2 s.
-                gb = transform.GetChild(0).gameObject;
-                gb.transform.SetParent(transform.parent);
-                gb.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-                gb.SetActive(true);
-                gb.GetComponent<ParticleSystem>().Play();
+                _effect = transform.GetChild(0).gameObject;
+                _effect.transform.SetParent(transform.parent);
+                _effect.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+                _effect.SetActive(true);
+                _effect.GetComponent<ParticleSystem>().Play();
             }
             StartCoroutine(_delay());
             transform.SetParent(null);
@@ -48,7 +48,7 @@ public class CheckBreak : MonoBehaviour
             // control.
             for (int i = 0; i < _Allchild.Length; i++)
             {
-                _doingsmt(_Allchild[i]);
+                _detach(_Allchild[i]);
             }
 
             // Losing hinge 1 or the last hold makes the rider go limp.
@@ -66,10 +66,10 @@ public class CheckBreak : MonoBehaviour
     IEnumerator _delay()
     {
         yield return new WaitForSeconds(2);
-        Destroy(gb);
+        Destroy(_effect);
         yield break;
     }
-    public void _doingsmt(GameObject gb)
+    public void _detach(GameObject gb)
     {
         CharacterCTL _char = Func._instance.Human.GetComponent<CharacterCTL>();
 

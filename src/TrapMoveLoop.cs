@@ -12,7 +12,7 @@ public class TrapMoveLoop : MonoBehaviour {
 	private Rigidbody _rigi;
 	private bool _up, _down;
 	private int _direction = -1;
-	private Coroutine _c;
+	private Coroutine _pause;
 
 
 	private AudioSource	_audioSource;
@@ -58,19 +58,19 @@ public class TrapMoveLoop : MonoBehaviour {
 		{
 			_up = true;
 			_down = false;
-			// While a pause coroutine is running, _c blocks a second one from stacking.
-			if (_c == null)
+			// While a pause coroutine is running, _pause blocks a second one from stacking.
+			if (_pause == null)
 			{
-				_c = StartCoroutine(_delay(-1, _timedelay));
+				_pause = StartCoroutine(_delay(-1, _timedelay));
 			}
 		}
 		if (transform.localPosition.y <= _to.y && !_down)
 		{
 			_down = true;
 			_up = false;
-			if (_c == null)
+			if (_pause == null)
 			{
-				_c = StartCoroutine(_delay(1, _timedelay));
+				_pause = StartCoroutine(_delay(1, _timedelay));
 			}
 		}
 		// _direction is 0 during a pause; with _speed 50 and a 0.02 step, velocity is 1 unit per
@@ -80,7 +80,7 @@ public class TrapMoveLoop : MonoBehaviour {
 
 
 	/// <summary>
-	/// Shares _up, _down, _c and _direction with _move, so both modes drive one state.
+	/// Shares _up, _down, _pause and _direction with _move, so both modes drive one state.
 	/// </summary>
 	void _moveX()
 	{
@@ -88,31 +88,31 @@ public class TrapMoveLoop : MonoBehaviour {
 		{
 			_up = true;
 			_down = false;
-			if (_c == null)
+			if (_pause == null)
 			{
-				_c = StartCoroutine(_delay(-1, _timedelay));
+				_pause = StartCoroutine(_delay(-1, _timedelay));
 			}
 		}
 		if (transform.localPosition.x <= _to.x && !_down)
 		{
 			_down = true;
 			_up = false;
-			if (_c == null)
+			if (_pause == null)
 			{
-				_c = StartCoroutine(_delay(1, _timedelay));
+				_pause = StartCoroutine(_delay(1, _timedelay));
 			}
 		}
 		_rigi.velocity = new Vector3(_direction * _speed * Time.deltaTime, 0f);
 	}
 	/// <summary>
-	/// Holds still for time seconds, then sets the direction and clears _c.
+	/// Holds still for time seconds, then sets the direction and clears _pause.
 	/// </summary>
-	IEnumerator _delay(int x, float time)
+	IEnumerator _delay(int direction, float time)
 	{
 		_direction = 0;
 		yield return new WaitForSeconds(time);
-		_direction = x;
-		_c = null;
+		_direction = direction;
+		_pause = null;
 	}
 
 	void OnCollisionEnter(Collision other)

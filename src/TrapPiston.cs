@@ -8,13 +8,13 @@ public class TrapPiston : MonoBehaviour {
 	public bool _xuong;
 
 	private bool _up, _down;
-	private int y = 1;
+	private int _direction = 1;
 	void Start()
 	{
 		if (_useEnterDown)
 		{
 			// In enter mode the piston holds still until the trigger sets _xuong.
-			y = 0;
+			_direction = 0;
 		}
 	}
 	void FixedUpdate()
@@ -45,23 +45,23 @@ public class TrapPiston : MonoBehaviour {
 			// Grows from Min only after a trigger sets _xuong; reaching Max stops it.
 			if (transform.localScale.y <= Min && _xuong)
 			{
-				y = 1;
+				_direction = 1;
 			}
 			else if (transform.localScale.y >= Max)
 			{
-				y = 0;
+				_direction = 0;
 			}
 		}
 		
 		
-		// y is 1 to grow, -1 to shrink, 0 to hold.
-		transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y + y * _speed * Time.deltaTime, transform.localScale.z);
+		// _direction is 1 to grow, -1 to shrink, 0 to hold.
+		transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y + _direction * _speed * Time.deltaTime, transform.localScale.z);
 	}
 
-	IEnumerator _delay(int x, float time)
+	IEnumerator _delay(int direction, float time)
 	{
-		y = 0;
+		_direction = 0;
 		yield return new WaitForSeconds(time);
-		y = x;
+		_direction = direction;
 	}
 }
